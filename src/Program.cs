@@ -1,0 +1,190 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.IO;
+using ValidationUtils; 
+
+namespace SchemaValidatorCmdTool
+{
+    class Program
+    {
+        static int Main(string[] args)
+        {
+
+            Console.Clear();
+
+            Console.WriteLine("-----------------------------------------------------");
+            Console.WriteLine("+         Schema Validator - Commandline tool     +");
+            Console.WriteLine("-----------------------------------------------------");
+            Console.WriteLine("");
+
+
+            // Only the first two arguments are used; any extra ones are ignored.
+            if (args.Length < 2)
+            {
+                Console.WriteLine("Usage: File.xml <string> File.xsd <string>");
+                Console.WriteLine("Please provide xml and xsd file path as arguments.");
+                return 1;
+            }
+
+            ValidationUtils.Class1 obj = new ValidationUtils.Class1();
+
+            ValidationUtils.LogFile logObj = new ValidationUtils.LogFile();
+
+
+            // 1. Check if the value of the parameters present for xml and xsd are empty or not. 2. If all fine then call the validateXml function
+            if (args[0] != null && args[1] != null)
+            {
+                obj.xmlPath = args[0];
+                obj.xsdPath = args[1];
+
+                if (File.Exists(obj.xmlPath) == false)
+                {
+                    Console.WriteLine("xml file not found!");
+                    return 1;
+                }
+
+                if (File.Exists(obj.xsdPath) == false)
+                {
+                    Console.WriteLine("xsd file not found!");
+                    return 1;
+                }
+
+            }
+            List<string> xpathlist = new List<string>();
+
+            // If the XML cannot be opened, validation is never run and the tool exits with 1.
+            if (obj.OpenXmlFileUtils(obj.xmlPath))
+            {
+                obj.ValidateXMLUtils(obj.xsdPath, 0);
+
+                    // A null result skips both branches and the tool exits with 0.
+                    if(obj.validationResultStr!=null)
+                {
+                    // Any result text without "Success!" is treated as a failure, including text
+                    // that has no error lines.
+                    if(obj.validationResultStr.Contains("Success!")==false)
+                    {
+                        try
+                        {
+
+                            string searchTerm = "PATH";
+                            int count;
+                            char dash = '-';
+                            string[] resultContentArr;
+                            List<string> failedResultPath = new List<string>();
+                            int resultCount;
+                            String[] arrayOfResultStr;
+
+                            resultContentArr = obj.validationResultStr.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+
+                            var query = resultContentArr.Where(word => word.ToLowerInvariant() == searchTerm.ToLowerInvariant());
+
+                            count = query.Count();
+
+                            arrayOfResultStr = null;
+
+                            resultCount = resultContentArr.Count();
+
+                            failedResultPath = new List<string>();
+
+                            foreach (string resultStr in resultContentArr)
+                            {
+
+                                // Split on '-' with no limit, so a line whose message text itself
+                                // holds a dash yields more than three pieces and the later indexes
+                                // shift.
+                                arrayOfResultStr = resultStr.Split(dash);
+
+                                // A line counts as an error entry only when it lacks "PATH"; the
+                                // match is case-sensitive, unlike the count query above.
+                                if (resultStr.Contains("PATH") == false)
+                                {
+
+
+                                    logObj.Logs("-------------------------------------------------------------", " ");
+                                    if (arrayOfResultStr[0] != null)
+                                    {
+                                        logObj.Logs(arrayOfResultStr[0], "ERROR");
+
+                                        // Trims the wording around the failing name, so "The 'id'
+                                        // attribute is invalid" becomes "id" for the failed-items
+                                        // list.
+                                        string s = arrayOfResultStr[0].Replace("' attribute is invalid", "");
+                                        s = s.Replace("The '", "");
+                                        failedResultPath.Add(s);
+
+                                    }
+                                    if (arrayOfResultStr != null)
+                                    {
+                                        // Index 1 is read without a length check; a non-PATH line
+                                        // holding no dash leaves the array with one element and
+                                        // throws IndexOutOfRangeException, which the catch below
+                                        // takes.
+                                        logObj.Logs(arrayOfResultStr[1], "WARN");
+                                    }
+
+                                    if (arrayOfResultStr != null)
+                                    {
+                                        logObj.Logs(arrayOfResultStr[2], "WARN");
+                                    }
+                                }
+                            }
+
+                            logObj.Logs("Total item failed count : " + obj.validationCalledCount.ToString(), "INFO");
+                            logObj.Logs("Total item count : " + obj.elemCount.ToString(), "INFO");
+                            logObj.Logs("-------------------------------------------------------------", " ");
+
+                            Console.ForegroundColor = ConsoleColor.Red;
+                            Console.WriteLine("Validation fails!!");
+                            // The second argument "INFO" is a format argument with no placeholder,
+                            // so only the count text is printed.
+                            Console.WriteLine("Total item failed count : " + obj.validationCalledCount.ToString(), "INFO");
+                            Console.WriteLine();
+                            Console.WriteLine("Failed items :");
+                            Console.BackgroundColor = ConsoleColor.White;
+                            foreach (string s in failedResultPath)
+                            {
+                                Console.WriteLine(s);
+                            }
+                            Console.ResetColor();
+                            Console.WriteLine();
+                            // Pass count is elemCount minus validationCalledCount; with 10
+                            // elements and 3 failures it prints 7. The "INFO" argument is taken as
+                            // a format argument, not printed.
+                            Console.WriteLine("Total item pass count : " + (obj.elemCount - obj.validationCalledCount).ToString(), "INFO");
+
+                            return 1;
+                        }
+                        catch (Exception ex)
+                        {
+                            // An exception here falls through past return 1, so a failed run can
+                            // still end with exit code 0 after the ReadKey wait.
+                            ex.ToString();
+                        }
+
+
+                    }
+
+                    else
+                    {
+                        Console.Write(obj.validationResultStr);
+                        logObj.Logs(obj.validationResultStr, "INFO");
+                    }
+                }
+
+            }
+            else
+            {
+                Console.WriteLine("Xml file path is incorrect. Please try again!");
+                return 1;
+            }
+
+            Console.Write("\n");
+            // Waits for a key before exiting on success or a null result, so unattended runs block
+            // here; the failure path returns before this.
+            Console.ReadKey();
+            return 0;
+        }
+    }
+}
