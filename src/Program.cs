@@ -115,16 +115,14 @@ namespace SchemaValidatorCmdTool
                                         failedResultPath.Add(s);
 
                                     }
-                                    if (arrayOfResultStr != null)
+                                    if (arrayOfResultStr.Length > 1)
                                     {
-                                        // Index 1 is read without a length check; a non-PATH line
-                                        // holding no dash leaves the array with one element and
-                                        // throws IndexOutOfRangeException, which the catch below
-                                        // takes.
+                                        // A non-PATH line holding no dash has one element only, so
+                                        // indexes 1 and 2 are read only where they exist.
                                         logObj.Logs(arrayOfResultStr[1], "WARN");
                                     }
 
-                                    if (arrayOfResultStr != null)
+                                    if (arrayOfResultStr.Length > 2)
                                     {
                                         logObj.Logs(arrayOfResultStr[2], "WARN");
                                     }
@@ -181,9 +179,12 @@ namespace SchemaValidatorCmdTool
             }
 
             Console.Write("\n");
-            // Waits for a key before exiting on success or a null result, so unattended runs block
-            // here; the failure path returns before this.
-            Console.ReadKey();
+            // Waits for a key before exiting on success or a null result, at a terminal only; a run
+            // whose input is redirected exits at once. The failure path returns before this.
+            if (Console.IsInputRedirected == false)
+            {
+                Console.ReadKey();
+            }
             return 0;
         }
     }
