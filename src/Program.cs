@@ -11,7 +11,10 @@ namespace SchemaValidatorCmdTool
         static int Main(string[] args)
         {
 
-            Console.Clear();
+            if (Console.IsOutputRedirected == false)
+            {
+                Console.Clear();
+            }
 
             Console.WriteLine("-----------------------------------------------------");
             Console.WriteLine("+         Schema Validator - Commandline tool     +");
@@ -70,7 +73,7 @@ namespace SchemaValidatorCmdTool
 
                             string searchTerm = "PATH";
                             int count;
-                            char dash = '-';
+                            string dash = " - ";
                             string[] resultContentArr;
                             List<string> failedResultPath = new List<string>();
                             int resultCount;
@@ -91,9 +94,8 @@ namespace SchemaValidatorCmdTool
                             foreach (string resultStr in resultContentArr)
                             {
 
-                                // Split on '-' with no limit, so a line whose message text itself
-                                // holds a dash yields more than three pieces and the later indexes
-                                // shift.
+                                // Split on " - ", so a dash inside a name or value such as
+                                // 'item-no' or '2026-12-14' stays in its piece.
                                 arrayOfResultStr = resultStr.Split(dash);
 
                                 // A line counts as an error entry only when it lacks "PATH"; the
@@ -156,9 +158,8 @@ namespace SchemaValidatorCmdTool
                         }
                         catch (Exception ex)
                         {
-                            // An exception here falls through past return 1, so a failed run can
-                            // still end with exit code 0 after the ReadKey wait.
-                            ex.ToString();
+                            Console.WriteLine(ex.Message);
+                            return 1;
                         }
 
 

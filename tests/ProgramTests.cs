@@ -12,10 +12,14 @@ namespace SchemaValidatorCmdTool.Tests
             return Path.Combine(AppContext.BaseDirectory, "examples", name);
         }
 
-        // Runs the built tool with input redirected in a fresh working directory; returns exit code, console text and log.
         private static (int code, string output, string log) Run(params string[] args)
         {
-            string dir = Directory.CreateTempSubdirectory().FullName;
+            return RunIn(Directory.CreateTempSubdirectory().FullName, args);
+        }
+
+        // Runs the built tool with input redirected in the given working directory; returns exit code, console text and log.
+        private static (int code, string output, string log) RunIn(string dir, string[] args)
+        {
             ProcessStartInfo info = new ProcessStartInfo("dotnet")
             {
                 WorkingDirectory = dir,
@@ -91,12 +95,29 @@ namespace SchemaValidatorCmdTool.Tests
             Assert.Equal(1, result.code);
             Assert.Contains("Validation fails!!", result.output);
             Assert.Contains("Total item failed count : 3", result.output);
-            Assert.Contains("\nid \n", result.output);
+            Assert.Contains("\nid\n", result.output);
             Assert.Contains("The required attribute 'id' is missing.", result.output);
             Assert.Contains("quantity' element is invalid", result.output);
             Assert.Contains("Total item pass count : 7", result.output);
             Assert.Contains("ERROR The required attribute 'id' is missing.", result.log);
-            Assert.Contains("WARN  The string 'many' is not a valid Int32 value.", result.log);
+            Assert.Contains("WARN The string 'many' is not a valid Int32 value.", result.log);
+
+            // A dash inside a name or a value stays in its piece.
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, "<order><item id='1' item-no='2'><name>a</name><quantity>2026-12-14</quantity></item></order>");
+            result = Run(path, Example("order.xsd"));
+            Assert.Contains("\nitem-no' attribute is not declared.\n", result.output);
+            Assert.Contains("WARN The string '2026-12-14' is not a valid Int32 value.", result.log);
+        }
+
+        [Fact]
+        public void LogThatCannotBeWrittenFailsTheRun()
+        {
+            string dir = Directory.CreateTempSubdirectory().FullName;
+            Directory.CreateDirectory(Path.Combine(dir, "SchemaValidator.log"));
+            var result = RunIn(dir, new[] { Example("order-invalid.xml"), Example("order.xsd") });
+            Assert.Equal(1, result.code);
+            Assert.Contains("SchemaValidator.log", result.output);
         }
     }
 }
